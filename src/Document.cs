@@ -70,7 +70,7 @@ namespace PosPrintW
                         }//if
                     } // if
                 }//while
-
+                Console.WriteLine("Sucessfully printed");
             }
             catch (Exception ex)
             {
@@ -83,8 +83,6 @@ namespace PosPrintW
                 // reads from it.
                 if (Reader != null)
                     Reader.Close();
-                // This message is written even after an exception was caught above.
-                Console.WriteLine("Sucessfully printed");
             }
 
         }

@@ -102,15 +102,12 @@ namespace PosPrintW
                 // Reset so a repeated Print starts again at page 0.
                 CurrentPage = 0;
                 Doc.Print();
+                Console.WriteLine("Sucessfully printed");
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
                 Console.WriteLine("error in printing");
-            }
-            finally
-            {
-                Console.WriteLine("Sucessfully printed");
             }
 
         }
