@@ -18,9 +18,13 @@ namespace PosPrintW.Tests
 
         readonly string dir = Path.Combine(Path.GetTempPath(), "posprint-" + Guid.NewGuid().ToString("N"));
 
-        string Run(string args)
+        public JobTests()
         {
             Directory.CreateDirectory(dir);
+        }
+
+        string Run(string args)
+        {
             string exe = typeof(Arguments).Assembly.Location;
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + args)
             {
@@ -39,7 +43,6 @@ namespace PosPrintW.Tests
 
         string WriteFile(string name, string text)
         {
-            Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, name), text);
             return name;
         }
@@ -47,7 +50,7 @@ namespace PosPrintW.Tests
         static int PageCount(string printFile)
         {
             foreach (string line in File.ReadAllLines(printFile))
-                if (line.StartsWith("%%Pages:") && !line.Contains("atend"))
+                if (line.StartsWith("%%Pages:"))
                     return int.Parse(line.Substring(8).Trim());
             return -1;
         }
