@@ -12,9 +12,10 @@ namespace PosPrintW
         public Arguments(string[] Args)
         {
             Parameters = new StringDictionary();
-            // Splits at a leading -, -- or /, and at the first = or :, with at most 3 parts.
-            // "-file=c:\x" gives ["", "file", "c:\x"], the second colon kept in the value.
-            Regex Spliter = new Regex(@"^-{1,2}|^/|=|:",
+            // Splits at a leading -, -- or /, and after it at the first = or :, with at most 3
+            // parts. "-file=c:\x" gives ["", "file", "c:\x"], the second colon kept in the value;
+            // a value such as "c:\x" given after a space is not split.
+            Regex Spliter = new Regex(@"^-{1,2}|^/|(?<=^(?:-{1,2}|/)[^=:]*)[=:]",
                 RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
             // Strips one optional leading and one optional trailing quote; the lazy group lets the

@@ -40,12 +40,15 @@ namespace PosPrintW
                 Doc.PrintPage += new PrintPageEventHandler(this.pdPrint_PrintPage);
                 Doc.QueryPageSettings += new QueryPageSettingsEventHandler(this.QueryPageSettings);
                 Doc.PrinterSettings.PrinterName = PrinterName;
-                // For create XPS file
-                String filename = @"c:\temp\1.oxps";
-                if (System.IO.File.Exists(filename))
-                    System.IO.File.Delete(filename);
-                Doc.PrinterSettings.PrintFileName = filename;
-                Doc.PrinterSettings.PrintToFile = true;
+                // For create XPS file, if Microsoft XPS Document Writer
+                if (Doc.PrinterSettings.PrinterName.IndexOf("XPS") != -1)
+                {
+                    String filename = FileName + ".oxps";
+                    if (System.IO.File.Exists(filename))
+                        System.IO.File.Delete(filename);
+                    Doc.PrinterSettings.PrintFileName = filename;
+                    Doc.PrinterSettings.PrintToFile = true;
+                }
 
                 Reader = new XmlTextReader(FileName);
                 // Only the first page element is handled here; its size is stored and printing
@@ -97,6 +100,8 @@ namespace PosPrintW
 
         private void change_font(string font_family, float font_size, FontStyle font_style)
         {
+            if (printFont != null)
+                printFont.Dispose();
             printFont = new Font(font_family, font_size, font_style, GraphicsUnit.Point);
         }
 
@@ -110,9 +115,8 @@ namespace PosPrintW
         {
             g = e.Graphics;
             g.PageUnit = GraphicsUnit.Point;
-            // Overrides the paper size with the printer's second listed size; a printer with fewer
-            // than two sizes throws here.
-            e.PageSettings.PaperSize = e.PageSettings.PrinterSettings.PaperSizes[1];
+            // Keeps the size of the current page element, as QueryPageSettings set it.
+            e.PageSettings.PaperSize = new PaperSize("Custom", width, height);
             this.y = 0F;
             this.x = 0F;
 

@@ -80,6 +80,7 @@ namespace PosPrintW
             {
                 y += line_space;
             }
+            printFont.Dispose();
         }
 
         public clsPage Page {

@@ -88,7 +88,7 @@ namespace PosPrintW.Tests
         {
             string output = Run("-printer=XPS -file=" + WriteFile("r.xml", TwoPages));
             Assert.Contains("Sucessfully printed", output);
-            Assert.Equal(2, PageCount(Path.Combine(dir, @"c:\temp\1.oxps")));
+            Assert.Equal(2, PageCount(Path.Combine(dir, "r.xml.oxps")));
         }
 
         [Fact]
@@ -101,13 +101,17 @@ namespace PosPrintW.Tests
             Assert.Equal(2, PageCount(Path.Combine(dir, "r.xml.oxps")));
         }
 
-        [Fact]
-        public void LoadedReader_SpoolsToOtherPrinter()
+        [Theory]
+        [InlineData("-printer=PDF -file=r.xml -v2")]
+        [InlineData("-printer=PDF -file=r.xml")]
+        [InlineData("-printer=ROLL -file=r.xml")]
+        public void SpoolsToOtherPrinter(string args)
         {
-            string output = Run("-printer=PDF -file=" + WriteFile("r.xml", TwoPages) + " -v2");
+            WriteFile("r.xml", TwoPages);
+            string output = Run(args);
             Assert.DoesNotContain("error in printing", output);
             Assert.Contains("Sucessfully printed", output);
-            Assert.False(File.Exists(Path.Combine(dir, "r.xml.oxps")));
+            Assert.Empty(Directory.GetFiles(dir, "*.oxps"));
         }
 
         [Theory]

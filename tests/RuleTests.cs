@@ -12,7 +12,7 @@ namespace PosPrintW.Tests
         {
             var arg = new Arguments(new[] {
                 "-a", "v", "--b=w", "/c:x", "-d", "\"quoted\"", "-flag",
-                "-e=first", "-E=second", @"-file=c:\x\y.xml" });
+                "-e=first", "-E=second", @"-file=c:\x\y.xml", "-in", @"d:\z.xml" });
             Assert.Equal("v", arg["a"]);
             Assert.Equal("w", arg["b"]);
             Assert.Equal("x", arg["c"]);
@@ -21,6 +21,7 @@ namespace PosPrintW.Tests
             Assert.Equal("first", arg["e"]);
             Assert.Equal("first", arg["E"]);
             Assert.Equal(@"c:\x\y.xml", arg["file"]);
+            Assert.Equal(@"d:\z.xml", arg["in"]);
             Assert.Null(arg["missing"]);
         }
     }
