@@ -143,10 +143,10 @@ namespace PosPrintW
         public static float read_line_space(XPathNavigator x)
         {
             float result = Line_Space;
-            string fsize = read_attribute(x, "ls");
-            if (fsize != "")
+            string line_space = read_attribute(x, "ls");
+            if (line_space != "")
             {
-                float s = (float)Convert.ToDouble(fsize);
+                float s = (float)Convert.ToDouble(line_space);
                 if (s > 0)
                     result = s;
             }

@@ -25,9 +25,9 @@ namespace PosPrintW
         {
             int width = clsDefaults.read_width(xPage);
             int height = clsDefaults.read_height(xPage);
-            clsPage x = new clsPage(width, height);
-            Pages.Add(x);
-            return x;
+            clsPage page = new clsPage(width, height);
+            Pages.Add(page);
+            return page;
         }
 
         public clsLine AddLine(XPathNavigator xLine, clsPage Page)
@@ -40,10 +40,10 @@ namespace PosPrintW
 
             string align = clsDefaults.read_align(xLine);
 
-            clsLine c = new clsLine(text, font_family, font_size, font_style, align, line_space);
-            Page.AddLine(c);
+            clsLine line = new clsLine(text, font_family, font_size, font_style, align, line_space);
+            Page.AddLine(line);
 
-            return c;
+            return line;
         }
 
         private void ReadXML(string FileName)
