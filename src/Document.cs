@@ -144,7 +144,6 @@ namespace PosPrintW
                         string font_family = Reader.GetAttribute("font_family");
                         string font_size = Reader.GetAttribute("font_size");
                         string font_style = Reader.GetAttribute("font_style");
-                        string align = Reader.GetAttribute("align");
 
                         String l_font_family = (font_family != null) ? font_family : this.default_font_family;
                         float l_font_size = (font_size != null) ? (float)Convert.ToDouble(font_size) : this.default_font_size;
