@@ -24,7 +24,7 @@ namespace PosPrintW
         {
             // These defaults apply only to the parameterless constructor; the other constructor
             // overwrites them all.
-            text = "undefined";
+            text = clsDefaults.Text;
             font_family = clsDefaults.Font_Family;
             font_size = clsDefaults.Font_Size;
             font_style = clsDefaults.Font_Style;
