@@ -115,8 +115,6 @@ namespace PosPrintW
         {
             g = e.Graphics;
             g.PageUnit = GraphicsUnit.Point;
-            // Keeps the size of the current page element, as QueryPageSettings set it.
-            e.PageSettings.PaperSize = new PaperSize("Custom", width, height);
             this.y = 0F;
             this.x = 0F;
 
